@@ -178,7 +178,8 @@ public class GameScene
 
     /// <summary>
     /// One typed line: "N [held...]" runs N frames, "mouse X Y" sets the mouse position,
-    /// "press Method [argument]" presses an inspector button.
+    /// "press Method [argument]" presses an inspector button, "win" wins the game as the level's
+    /// goal would.
     /// </summary>
     public void Do(string line)
     {
@@ -190,6 +191,10 @@ public class GameScene
         if (words[0] == "mouse")
         {
             Input.mousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0f);
+        }
+        else if (words[0] == "win")
+        {
+            PlayerController.WinGame();
         }
         else if (words[0] == "press")
         {

@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine: components and transforms, only the members that src/ calls.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -143,7 +144,7 @@ namespace UnityEngine
         public void LookAt(Vector3 point)
         {
             Vector3 direction = (point - position).normalized;
-            rotation = Quaternion.Euler(-Mathf.Asin(direction.y) * Mathf.Rad2Deg, Mathf.Atan2(direction.x, direction.z) * Mathf.Rad2Deg, 0f);
+            rotation = Quaternion.Euler(-MathF.Asin(direction.y) * Mathf.Rad2Deg, MathF.Atan2(direction.x, direction.z) * Mathf.Rad2Deg, 0f);
         }
     }
 }

@@ -74,11 +74,6 @@ namespace UnityEngine
             return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         }
 
-        public static Vector3 operator -(Vector3 a)
-        {
-            return new Vector3(-a.x, -a.y, -a.z);
-        }
-
         public static Vector3 operator *(Vector3 a, float d)
         {
             return new Vector3(a.x * d, a.y * d, a.z * d);
@@ -217,16 +212,6 @@ namespace UnityEngine
         public static float Cos(float f)
         {
             return MathF.Cos(f);
-        }
-
-        public static float Asin(float f)
-        {
-            return MathF.Asin(f);
-        }
-
-        public static float Atan2(float y, float x)
-        {
-            return MathF.Atan2(y, x);
         }
 
         public static float Clamp(float value, float min, float max)
