@@ -292,8 +292,8 @@ public class JobTests
         for (int i = 0; i < 30 * 60; i++)
         {
             scene.Run(1);
-            low = Mathf.Clamp(low, float.MinValue, Position(scene.Bob.transform).y);
-            high = Mathf.Clamp(high, Position(scene.Bob.transform).y, float.MaxValue);
+            low = System.Math.Min(low, Position(scene.Bob.transform).y);
+            high = System.Math.Max(high, Position(scene.Bob.transform).y);
         }
         Assert.Equal(0.5f, low, 3);
         Assert.Equal(1.5f, high, 3);

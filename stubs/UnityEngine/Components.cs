@@ -83,16 +83,25 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Marks a private field that the scene sets.
+    /// </summary>
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute
     {
     }
 
+    /// <summary>
+    /// Base of the attributes that change how the inspector shows a field.
+    /// </summary>
     [AttributeUsage(AttributeTargets.Field)]
     public abstract class PropertyAttribute : Attribute
     {
     }
 
+    /// <summary>
+    /// A heading above a field in the inspector.
+    /// </summary>
     public class HeaderAttribute : PropertyAttribute
     {
         public HeaderAttribute(string header)
@@ -100,6 +109,9 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// A field's tooltip in the inspector.
+    /// </summary>
     public class TooltipAttribute : PropertyAttribute
     {
         public TooltipAttribute(string tooltip)

@@ -94,11 +94,17 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Whether the cursor is locked.
+    /// </summary>
     public static class Cursor
     {
         public static CursorLockMode lockState { get; set; }
     }
 
+    /// <summary>
+    /// An 800 x 600 screen.
+    /// </summary>
     public static class Screen
     {
         public static int width

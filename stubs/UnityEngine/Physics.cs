@@ -1,6 +1,9 @@
 // Stand-in for the Unity engine: a perspective camera, rays and a raycast against horizontal planes.
 namespace UnityEngine
 {
+    /// <summary>
+    /// A half-line from origin along a unit direction.
+    /// </summary>
     public struct Ray
     {
         public Vector3 origin;
@@ -13,11 +16,17 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Where a ray hit.
+    /// </summary>
     public struct RaycastHit
     {
         public Vector3 point;
     }
 
+    /// <summary>
+    /// One bit for each layer.
+    /// </summary>
     public struct LayerMask
     {
         public int value;
@@ -53,6 +62,9 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Raycasts against the scene.
+    /// </summary>
     public static class Physics
     {
         /// <summary>
