@@ -24,6 +24,8 @@ public class PlayerController : SingletonBase<PlayerController>
         public Transform transform;
         public Mob mob;
     }
+    // Held turning (keys, Horizontal axis) is m_TurnSpeed degrees per 1/60 s at any frame rate.
+    private const float k_TurnFrameRate = 60f;
     [SerializeField]
     private float m_TurnSpeed = 3f;
     [SerializeField]
@@ -309,7 +311,7 @@ public class PlayerController : SingletonBase<PlayerController>
                 {
                     walking = true;
                 }
-                transform.Rotate(Vector3.up, Input.GetAxis("Horizontal") * m_TurnSpeed);
+                transform.Rotate(Vector3.up, Input.GetAxis("Horizontal") * m_TurnSpeed * k_TurnFrameRate * Time.deltaTime);
                 m_Activating = Input.GetButton("Fire1");
 
                 if (Input.GetButtonDown("Fire2"))
@@ -377,12 +379,12 @@ public class PlayerController : SingletonBase<PlayerController>
 
     private void TurnLeft()
     {
-        transform.Rotate(Vector3.up, -m_TurnSpeed);
+        transform.Rotate(Vector3.up, -m_TurnSpeed * k_TurnFrameRate * Time.deltaTime);
     }
 
     private void TurnRight()
     {
-        transform.Rotate(Vector3.up, m_TurnSpeed);
+        transform.Rotate(Vector3.up, m_TurnSpeed * k_TurnFrameRate * Time.deltaTime);
     }
 
     private void MouseTurn()
@@ -455,10 +457,15 @@ public class PlayerController : SingletonBase<PlayerController>
 
     void CameraFlip()
     {
-        // While m_CamFlipValue is below 1 a flip is animating and new flip input is ignored. A
-        // flip lasts 1/m_CameraFlipSpeed seconds.
+        // While m_CamFlipValue is below 1 a flip is animating; a press or release then turns it
+        // back from where it is. A flip lasts 1/m_CameraFlipSpeed seconds.
         if (m_CamFlipValue < 1f)
         {
+            if (Input.GetKeyDown(m_CameraFlipKey) || Input.GetKeyUp(m_CameraFlipKey))
+            {
+                m_CamLeft = !m_CamLeft;
+                m_CamFlipValue = 1f - m_CamFlipValue;
+            }
             m_CamFlipValue += Time.deltaTime * m_CameraFlipSpeed;
             // Mirrors the camera's local x offset and y rotation to the other side of the player.
             // LerpUnclamped lets a curve that overshoots go past the ends.

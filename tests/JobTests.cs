@@ -41,6 +41,9 @@ public class JobTests
         Assert.True(Position(scene.Player).z < stopped);
         scene.Run(10, "D");
         Assert.Equal(30f, Heading(scene.Player), 2);
+        Time.deltaTime = 1f / 30f;
+        scene.Run(5, "D");
+        Assert.Equal(60f, Heading(scene.Player), 2);
     }
 
     [Fact]
@@ -89,6 +92,9 @@ public class JobTests
         GameScene scene = new GameScene("Controller");
         scene.Run(10, "Horizontal=-1");
         Assert.Equal(330f, Heading(scene.Player), 2);
+        Time.deltaTime = 1f / 30f;
+        scene.Run(5, "Horizontal=-1");
+        Assert.Equal(300f, Heading(scene.Player), 2);
         Assert.True(scene.Player.GetComponent<AudioSource>().isPlaying);
         Assert.Equal(Vector3.zero, Position(scene.Player));
         scene.Run(20, "Vertical=1");

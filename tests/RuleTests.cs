@@ -79,13 +79,13 @@ public class RuleTests
     }
 
     [Fact]
-    public void CameraFlipIgnoresTheKeyWhileSwinging()
+    public void CameraFlipTurnsBackWhenTheKeyIsReleasedWhileSwinging()
     {
         GameScene scene = new GameScene("Keys");
         scene.Run(1, "Space");
         scene.Run(10);
         scene.Run(120);
-        Assert.Equal(new Vector3(0.6f, 2f, -3f), scene.Camera.transform.localPosition);
+        Assert.Equal(new Vector3(-0.6f, 2f, -3f), scene.Camera.transform.localPosition);
     }
 
     [Fact]

@@ -15,7 +15,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
 
         /// <summary>
-        /// Destroys every object of the scene before and resets input, cursor and game time.
+        /// Destroys every object of the scene before and resets input, cursor, game time and frame time.
         /// </summary>
         public static void NewScene()
         {
@@ -26,6 +26,7 @@ namespace UnityEngine
             Input.Reset();
             Cursor.lockState = CursorLockMode.None;
             Time.time = 0f;
+            Time.deltaTime = 1f / 60f;
         }
 
         /// <summary>

@@ -119,16 +119,14 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Game time runs a fixed 1/60 s a frame; realtimeSinceStartup is the real clock.
+    /// Game time runs 1/60 s a frame unless the host sets another frame time; realtimeSinceStartup
+    /// is the real clock.
     /// </summary>
     public static class Time
     {
         private static readonly Stopwatch s_Clock = Stopwatch.StartNew();
 
-        public static float deltaTime
-        {
-            get { return 1f / 60f; }
-        }
+        public static float deltaTime { get; set; } = 1f / 60f;
 
         public static float time { get; internal set; }
 
