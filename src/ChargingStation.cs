@@ -17,7 +17,7 @@ public class ChargingStation : MonoBehaviour
 
     private void Update()
     {
-        float distance = Vector3.Distance(SingletonBase<PlayerController>.Instance.transform.position, transform.position);
+        float distance = Vector3.Distance(PlayerController.Instance.transform.position, transform.position);
         
         // 1.5 times the interact distance, e.g. 3 units for 2, which is wider than a Door's range.
         if (distance <= PlayerController.InteractDistance * 1.5)

@@ -14,7 +14,7 @@ public class Door : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        m_distance = Vector3.Distance(transform.position, SingletonBase<PlayerController>.Instance.transform.position);
+        m_distance = Vector3.Distance(transform.position, PlayerController.Instance.transform.position);
         if (m_distance <= PlayerController.InteractDistance)
         {
             PlayerController.Interactable = gameObject;

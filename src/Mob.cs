@@ -67,10 +67,10 @@ public class Mob : MonoBehaviour
     {
         // Needs m_GrapplePoint set. The mob is dropped 1.5 units in front of the player, then sent
         // 2 units further along that direction.
-        transform.position = m_GrapplePoint.position + SingletonBase<PlayerController>.Instance.transform.forward * 1.5f;
+        transform.position = m_GrapplePoint.position + PlayerController.Instance.transform.forward * 1.5f;
         m_Animator.SetBool("Feeding", false);
         m_Agent.enabled = true;
-        SetDestination(transform.position + SingletonBase<PlayerController>.Instance.transform.forward * 2f);
+        SetDestination(transform.position + PlayerController.Instance.transform.forward * 2f);
         // While this is positive, Update takes the wander branch, even with the player inside
         // m_Radius.
         m_CooldownTimer = 10f;
@@ -87,7 +87,7 @@ public class Mob : MonoBehaviour
         // Components are fetched lazily here because Start only restarts the timer.
         if (!m_Agent) m_Agent = GetComponent<NavMeshAgent>();
         if (!m_Animator) m_Animator = GetComponent<Animator>();
-        m_DistanceFromPlayer = Vector3.Distance(transform.position, SingletonBase<PlayerController>.Instance.transform.position);
+        m_DistanceFromPlayer = Vector3.Distance(transform.position, PlayerController.Instance.transform.position);
 
         if (m_CooldownTimer <= 0 && m_DistanceFromPlayer <= m_Radius)
         {
@@ -123,7 +123,7 @@ public class Mob : MonoBehaviour
             }
             else
             {
-                SetDestination(SingletonBase<PlayerController>.Instance.transform.position);
+                SetDestination(PlayerController.Instance.transform.position);
             }
         }
         else

@@ -179,7 +179,7 @@ public class PlayerController : SingletonBase<PlayerController>
     void GameOver()
     {
         UIManager.ShowGameOverPanel();
-        SingletonBase<UIManager>.Instance.m_HeartTweener.gameObject.SetActive(false);
+        UIManager.Instance.m_HeartTweener.gameObject.SetActive(false);
         m_Agent.isStopped = true;
         m_Animator.SetBool("Walking", false);
         m_AudioSource.Stop();
