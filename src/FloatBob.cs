@@ -25,7 +25,7 @@ public class FloatBob : MonoBehaviour
         Random.InitState(seed);
         m_StartPos = transform.position;
         // Integer range 0..2 gives a one-in-three chance of moving up first.
-        m_Up = Random.Range(0, 3) == 0 ? true : false;
+        m_Up = Random.Range(0, 3) == 0;
         // Two calls make the first leg run between the two opposite extremes.
         SetNewTarget();
         m_LastPos = m_TargetPos;

@@ -28,7 +28,7 @@ public class UserInput : MonoBehaviour
     RightMouseDown = Input.GetMouseButton(1);
     AltDown = Input.GetKey(KeyCode.LeftAlt);
     // True while the cursor is in the upper half of the screen.
-    ReverseXDirection = Input.mousePosition.y > (Screen.height*.5f) ? true : false;
+    ReverseXDirection = Input.mousePosition.y > (Screen.height*.5f);
 
     //remember Axis movements from mouse input
     AxisMovement.x = Input.GetAxis("Mouse X");
