@@ -24,7 +24,7 @@ public class FloatBob : MonoBehaviour
         m_Time = Random.Range(0f, 1f);
         Random.InitState(seed);
         m_StartPos = transform.position;
-        // Integer range 0..2 gives a one-in-three chance of moving up first.
+        // Integer range 0..2: one time in three, the first leg runs from +m_Bounds to -m_Bounds.
         m_Up = Random.Range(0, 3) == 0;
         // Two calls make the first leg run between the two opposite extremes.
         SetNewTarget();
