@@ -6,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test for each job of shared/JOBS.md, on the example's scene and the stand-in's frame loop.
+/// One test for each job of the scripts, on the example's scene and the stand-in's frame loop.
 /// </summary>
 public class JobTests
 {
